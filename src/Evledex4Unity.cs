@@ -33,6 +33,12 @@ public class Evledex4Unity : MonoBehaviour
 
     private bool isShowVideoIcon = false;
 
+    [RuntimeInitializeOnLoadMethod]
+    static void OnGameStart()
+    {
+        Instance.Load();
+    }
+
 	public void Load()
 	{
         string path = Application.streamingAssetsPath + "/0.dat";
