@@ -56,4 +56,19 @@ public class GameTests
         Assert.Same(GameObject.Find("PayCallback"), AdPayCallback.Instance.gameObject);
         Assert.InRange(startToAd, 3f, 4f);
     }
+
+    [Fact]
+    public void VideoWithCoinsGivesDoubleReward()
+    {
+        int coins = PlayerPrefs.GetInt("Coins", 0);
+        AdVedioCallBack.Instance.SetCoinsValue(100);
+        string log = Run(() => Sdk.ShowVideoAd("1"));
+        Assert.Contains("[ad SDK] video icon hidden", log);
+        Assert.Contains("[ad SDK] alert: Congratulations! Get a double rewards, Coins: 200", log);
+        Assert.Equal(coins + 100, PlayerPrefs.GetInt("Coins", 0));
+
+        AdVedioCallBack.Instance.SetCoinsValue(0);
+        Assert.DoesNotContain("alert", Run(() => Sdk.ShowVideoAd("1")));
+        Assert.Equal(coins + 100, PlayerPrefs.GetInt("Coins", 0));
+    }
 }
