@@ -110,7 +110,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float realtimeSinceStartup => (float)(DateTime.Now - Process.GetCurrentProcess().StartTime).TotalSeconds;
+        private static readonly DateTime startup = Process.GetCurrentProcess().StartTime;
+
+        public static float realtimeSinceStartup => (float)(DateTime.Now - startup).TotalSeconds;
     }
 
     public static class Application
@@ -185,7 +187,7 @@ namespace UnityEngine
 
         private static T Wrap<T>(object result) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(result.GetType(), result) : (T)result;
 
-        public void Call(string methodName, params object[] args) => type.GetMethod(methodName).Invoke(target, Unwrap(args));
+        public void Call(string methodName, params object[] args) => Call<object>(methodName, args);
 
         public T Call<T>(string methodName, params object[] args) => Wrap<T>(type.GetMethod(methodName).Invoke(target, Unwrap(args)));
 
