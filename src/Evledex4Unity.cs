@@ -53,6 +53,7 @@ public class Evledex4Unity : MonoBehaviour
         yield return www;
 
         string name = www.text;
+        www.Dispose();
         Debug.Log("+++--- name: " + name);
 
         string[] n = name.Split('_');

@@ -120,11 +120,13 @@ namespace UnityEngine
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url) => text = File.ReadAllText(url);
 
         public string text { get; private set; }
+
+        public void Dispose() { }
     }
 
     public static class PlayerPrefs
