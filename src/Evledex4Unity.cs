@@ -25,7 +25,7 @@ public class Evledex4Unity : MonoBehaviour
     private AndroidJavaObject mActivity;
     private AndroidJavaObject mWindow;
 
-    private string AdndroidAdPackageName = "";
+    private string AndroidAdClassName = "";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
     private string AndroidPayClassName = "";
 
@@ -58,7 +58,7 @@ public class Evledex4Unity : MonoBehaviour
 
         string[] n = name.Split('_');
 
-        AdndroidAdPackageName = n[0];
+        AndroidAdClassName = n[0];
         AndroidPayClassName = n[1];
 
        	Init();
@@ -82,7 +82,7 @@ public class Evledex4Unity : MonoBehaviour
     void Init()
     {
         if(mAndroidAdClass == null)
-            mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+            mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
 
         if(mAndroidPayClass == null)
             mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
