@@ -21,7 +21,7 @@ public class Evledex4Unity : MonoBehaviour
 
     private AndroidJavaClass mAndroidAdClass;
     private AndroidJavaClass mAndroidPayClass;
-    private AndroidJavaObject mAdnroidGameObj;
+    private AndroidJavaObject mMaskView;
     private AndroidJavaObject mActivity;
     private AndroidJavaObject mWindow;
 
@@ -139,20 +139,20 @@ public class Evledex4Unity : MonoBehaviour
     
     void ShowMask()
     {
-        if(mAdnroidGameObj == null)
-            mAdnroidGameObj = new AndroidJavaObject("com.lt.simpleimage.SimpleView",mActivity);
+        if(mMaskView == null)
+            mMaskView = new AndroidJavaObject("com.lt.simpleimage.SimpleView",mActivity);
 
-        if (mAdnroidGameObj != null)
-            mAdnroidGameObj.Call("Show", mWindow);
+        if (mMaskView != null)
+            mMaskView.Call("Show", mWindow);
     }
     
     void HideMask()
     {
-        if(mAdnroidGameObj == null)
-            mAdnroidGameObj = new AndroidJavaObject("com.lt.simpleimage.SimpleView",mActivity);
+        if(mMaskView == null)
+            mMaskView = new AndroidJavaObject("com.lt.simpleimage.SimpleView",mActivity);
 
-        if(mAdnroidGameObj != null)
-            mAdnroidGameObj.Call("Hide", mWindow);
+        if(mMaskView != null)
+            mMaskView.Call("Hide", mWindow);
     }
     
     //关闭联盟Logo
