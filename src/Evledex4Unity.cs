@@ -105,21 +105,21 @@ public class Evledex4Unity : MonoBehaviour
             mWindow = mActivity.Call<AndroidJavaObject>("getWindow");
 
         //Android视频广告回调
-        GameObject obj1 = new GameObject();
-        obj1.name = "AdVedioCallBack";
-        SetHandleName(obj1.name);
-        obj1.AddComponent<AdVedioCallBack>();
+        GameObject videoCallbackObj = new GameObject();
+        videoCallbackObj.name = "AdVedioCallBack";
+        SetHandleName(videoCallbackObj.name);
+        videoCallbackObj.AddComponent<AdVedioCallBack>();
 
 
         //充值回调
-        GameObject obj2 = new GameObject();
+        GameObject payCallbackObj = new GameObject();
 
-        obj2.name = "PayCallback";
+        payCallbackObj.name = "PayCallback";
 
 
-        if (mAndroidPayClass != null) mAndroidPayClass.CallStatic("setHandleName", obj2.name);
+        if (mAndroidPayClass != null) mAndroidPayClass.CallStatic("setHandleName", payCallbackObj.name);
 
-        obj2.AddComponent<AdPayCallback>();
+        payCallbackObj.AddComponent<AdPayCallback>();
     }
     
     void SetHandleName(string name)
