@@ -56,10 +56,10 @@ public class Evledex4Unity : MonoBehaviour
         www.Dispose();
         Debug.Log("+++--- name: " + name);
 
-        string[] n = name.Split('_');
+        string[] names = name.Split('_');
 
-        AndroidAdClassName = n[0];
-        AndroidPayClassName = n[1];
+        AndroidAdClassName = names[0];
+        AndroidPayClassName = names[1];
 
        	Init();
     }
